@@ -1,0 +1,24 @@
+using Alvimex.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Alvimex.UI
+{
+	public class CursorPointer : MonoBehaviour, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+	{	
+        Texture2D cursor;
+        void Awake()
+        {
+        	// The cast yields null if the asset is missing or is not a Texture2D.
+        	cursor = Resources.Load("Image/Etc/Cursor", typeof(Texture2D)) as Texture2D;
+		}
+
+        public void OnPointerEnter(PointerEventData eventData)
+        {
+		}
+
+        public void OnPointerExit(PointerEventData eventData)
+        {
+		}
+	}
+}
