@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Alvimex.Rogue
 {
-  public abstract class RogueObj : MonoBehaviour
+  public abstract partial class RogueObj : MonoBehaviour
   {
     public RogueManager rogueManager { get; set; }
     public bool isAutoMove { get; protected set; }

@@ -5,17 +5,8 @@ namespace Alvimex.Rogue
     /// <summary>
     /// ItemObjとCharaは此方を継承する
     /// </summary>
-    public class RogueObj : MonoBehaviour
+    public partial class RogueObj : MonoBehaviour
     {
-        /// <summary>
-        /// ローグゲームの処理をするクラス
-        /// </summary>
-        [SerializeField]
-        protected RogueManager rogueManager;
-        /// <summary>
-        /// 自動的に動くかのフラグ
-        /// </summary>
-        protected bool isAutoMove;
         /// <summary>
         /// 最大ダメージ数
         /// </summary>
