@@ -106,10 +106,11 @@ namespace UnityEngine
         /// </summary>
         public static GameObject MakePrefab(Func<GameObject> build)
         {
+            var outer = building;
             building = new List<GameObject>();
             var root = build();
             foreach (var go in building) go.asset = true;
-            building = null;
+            building = outer;
             return root;
         }
 
@@ -129,19 +130,13 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = Step;
             Time.time = frameCount * Step;
-            var behaviours = objects.ToArray().SelectMany(go => go.GetComponents<MonoBehaviour>()).ToArray();
-            foreach (var behaviour in behaviours)
-            {
-                if (!behaviour.started && Runs(behaviour))
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            var behaviours = StartNew();
             foreach (var behaviour in behaviours)
             {
                 if (behaviour.started && Runs(behaviour)) Send(behaviour, "Update");
             }
+            // What Update made starts before it meets the physics.
+            behaviours = StartNew();
             foreach (var behaviour in behaviours)
             {
                 if (behaviour.started && Runs(behaviour)) Send(behaviour, "FixedUpdate");
@@ -180,6 +175,20 @@ namespace UnityEngine
                 }
                 Build(scenes[load.Key]);
             }
+        }
+
+        private static MonoBehaviour[] StartNew()
+        {
+            var behaviours = objects.ToArray().SelectMany(go => go.GetComponents<MonoBehaviour>()).ToArray();
+            foreach (var behaviour in behaviours)
+            {
+                if (!behaviour.started && Runs(behaviour))
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
+            }
+            return behaviours;
         }
 
         private static bool Runs(MonoBehaviour behaviour)
