@@ -64,7 +64,11 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var component in go.components) component.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
