@@ -14,6 +14,17 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
+    /// Each test fails too when a script threw on the way.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        public void Dispose()
+        {
+            Assert.Empty(Host.errors);
+        }
+    }
+
+    /// <summary>
     /// Drives the game as the example does: its scenes, its commands, the stand-in's frames.
     /// </summary>
     internal static class Play

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class RunTests
+    public class RunTests : GameTest
     {
         [Fact]
         public void StartLoadsTheManagersThenReopensTitleWithItsMusic()
@@ -19,7 +19,6 @@ namespace Tests
             Assert.NotNull(Play.Find<SoundManager>());
             Assert.Equal("Title", MySceneManager.Inst.current.name);
             Assert.Equal("BGM Title\n", Play.Said().Replace("\r", ""));
-            Assert.Empty(Host.errors);
         }
 
         [Fact]
