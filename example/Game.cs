@@ -39,6 +39,7 @@ namespace Example
             {
                 for (int i = 0; i < 6; i++) Host.Register("Sprites/Enemies/" + enemy, Blank(enemy + "_" + i));
             }
+            Host.Register("Image/Etc/Cursor", new Texture2D(1, 1) { name = "Cursor" });
 
             var button = Host.MakePrefab(() => MakeButton(null, "Button", "").gameObject).GetComponent<Button>();
             Host.Register("Prefabs/Dialog", Host.MakePrefab(() => Dialog(button)));

@@ -123,6 +123,24 @@ namespace UnityEngine
         }
     }
 
+    public enum CursorMode
+    {
+        Auto
+    }
+
+    /// <summary>
+    /// The mouse cursor: a texture, or null for the default arrow.
+    /// </summary>
+    public static class Cursor
+    {
+        public static Texture2D current { get; private set; }
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            current = texture;
+        }
+    }
+
     public static class GUI
     {
         public static Color color = Color.white;

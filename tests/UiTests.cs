@@ -146,6 +146,17 @@ namespace Tests
         }
 
         [Fact]
+        public void CursorChangesWhileThePointerIsOnItsObject()
+        {
+            Play.Title();
+            var pointer = Game.Make("Link").AddComponent<CursorPointer>();
+            pointer.OnPointerEnter(null);
+            Assert.Same(Resources.Load("Image/Etc/Cursor", typeof(Texture2D)), Cursor.current);
+            pointer.OnPointerExit(null);
+            Assert.Null(Cursor.current);
+        }
+
+        [Fact]
         public void SceneStackDeactivatesAndRestores()
         {
             Play.Title();

@@ -15,10 +15,13 @@ namespace Alvimex.UI
 
         public void OnPointerEnter(PointerEventData eventData)
         {
+        	Cursor.SetCursor(cursor, Vector2.zero, CursorMode.Auto);
 		}
 
         public void OnPointerExit(PointerEventData eventData)
         {
+        	// null gives the default cursor back.
+        	Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
 		}
 	}
 }
