@@ -176,18 +176,14 @@ namespace Tests
             var player = rogueManager.player;
             player.AddOriginAtk(10);
             Play.Give(rogueManager, "Fire", "Thunder", "Light", "SwordBeam");
-            var near = Play.Enemy(rogueManager, 6);
-            Commands.Execute("use 1");
-            Host.Frame();
-            Assert.True(near.IsDead());
-            var far = Play.Enemy(rogueManager, 20);
-            Commands.Execute("use 1");
-            Host.Frame();
-            Assert.True(far.IsDead());
-            var light = Play.Enemy(rogueManager, 8);
-            Commands.Execute("use 1");
-            Host.Frame();
-            Assert.True(light.IsDead());
+            // Fire burns just ahead, Thunder strikes far, Light lights a few steps ahead.
+            foreach (var x in new[] { 6f, 20f, 8f })
+            {
+                var enemy = Play.Enemy(rogueManager, x);
+                Commands.Execute("use 1");
+                Host.Frame();
+                Assert.True(enemy.IsDead());
+            }
             var beamed = Play.Enemy(rogueManager, 12);
             Commands.Execute("use 1");
             Assert.Equal(15, Play.Find<SwordBeam>().GetComponent<PlayerAttack>().Atk);
