@@ -68,7 +68,7 @@ namespace Tests
             Assert.Equal("Arrow   <size=20>4</size>", Label(1).text);
             Host.Run(1f);
             Assert.False(arrow);
-            Assert.True(enemy.IsDead());
+            Assert.Equal(enemy.maxHp - 5, enemy.hp);
             for (int i = 0; i < 4; i++) Commands.Execute("use 1");
             Assert.Equal(0, window.CountItem());
             Assert.Equal(5, Play.Said().Split('\n').Count(line => line.StartsWith("SE Arrow")));

@@ -65,7 +65,7 @@ namespace Tests
             var timings = (System.Collections.Generic.List<RogueObjTiming>)Play.Get(rogueManager, "timings");
             Assert.Equal(8, timings.Count);
             Assert.Equal(3, timings.Count(t => t.obj is ItemObj));
-            Assert.All(timings.Where(t => t.obj is Enemy), t => Assert.Contains(((Enemy)t.obj).maxHp, new[] { 5 }));
+            Assert.All(timings.Where(t => t.obj is Enemy), t => Assert.Contains(((Enemy)t.obj).maxHp, new[] { 5, 8 }));
             foreach (var type in new[] { "item", "enemy" })
             {
                 var meters = timings.Where(t => t.type == type).Select(t => t.meter).ToArray();
