@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Alvimex.Common;
 using Alvimex.Manager;
 using Alvimex.Rogue;
@@ -95,14 +96,18 @@ namespace Example
         public static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             var component = go.AddComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                var name = (string)fields[i];
-                var type = typeof(T);
-                while (type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) == null) type = type.BaseType;
-                type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(component, fields[i + 1]);
-            }
+            for (int i = 0; i < fields.Length; i += 2) Field(typeof(T), (string)fields[i]).SetValue(component, fields[i + 1]);
             return component;
+        }
+
+        /// <summary>
+        /// A field of the type or of a base, public or not.
+        /// </summary>
+        public static FieldInfo Field(Type type, string name)
+        {
+            FieldInfo field = null;
+            for (; field == null; type = type.BaseType) field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return field;
         }
 
         public static Text Label(Transform parent, string name, string text)

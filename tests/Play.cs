@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Alvimex.Rogue;
 using Alvimex.ScriptableObjects;
 using Example;
@@ -89,21 +88,12 @@ namespace Tests
 
         public static object Get(object target, string name)
         {
-            return Field(target, name).GetValue(target);
+            return Game.Field(target.GetType(), name).GetValue(target);
         }
 
         public static void Set(object target, string name, object value)
         {
-            Field(target, name).SetValue(target, value);
-        }
-
-        private static FieldInfo Field(object target, string name)
-        {
-            for (var type = target.GetType(); ; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (field != null) return field;
-            }
+            Game.Field(target.GetType(), name).SetValue(target, value);
         }
 
         /// <summary>
