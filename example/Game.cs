@@ -180,12 +180,19 @@ namespace Example
             return go;
         }
 
-        // The player's and enemies' bodies stand on the ground, whose top is at y 14.
+        // The player, enemies and items stand on the ground, whose top is at y 14; each has the
+        // layer and tag of its name.
+        private static GameObject Body(string name)
+        {
+            var go = Make(name, null, 0, 14);
+            go.layer = LayerMask.NameToLayer(name);
+            go.tag = name;
+            return go;
+        }
+
         private static GameObject Player()
         {
-            var go = Make("Player", null, 0, 14);
-            go.layer = LayerMask.NameToLayer("Player");
-            go.tag = "Player";
+            var go = Body("Player");
             Add<BoxCollider2D>(go, "offset", new Vector2(0.5f, 0.5f));
             Add<Rigidbody2D>(go, "mass", 10f);
             Walker(go, new[] { Blank("Player_0"), Blank("Player_1"), Blank("Player_2") });
@@ -206,9 +213,7 @@ namespace Example
 
         private static GameObject Enemy()
         {
-            var go = Make("Enemy", null, 0, 14);
-            go.layer = LayerMask.NameToLayer("Enemy");
-            go.tag = "Enemy";
+            var go = Body("Enemy");
             go.AddComponent<BoxCollider2D>();
             go.AddComponent<Rigidbody2D>();
             Walker(go, new Sprite[0]);
@@ -218,9 +223,7 @@ namespace Example
 
         private static GameObject Item()
         {
-            var go = Make("Item", null, 0, 14);
-            go.layer = LayerMask.NameToLayer("Item");
-            go.tag = "Item";
+            var go = Body("Item");
             Add<BoxCollider2D>(go, "isTrigger", true, "offset", new Vector2(0.5f, 0.5f));
             Add<Rigidbody2D>(go, "isKinematic", true);
             var sprite = Add<SpriteRenderer>(Make("Sprite", go.transform));
