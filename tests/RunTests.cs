@@ -82,14 +82,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ContactStopsTheRunAndBlowsAreExchangedUntilTheEnemyFalls()
+        public void ContactStopsTheRunAndBlowsAreExchangedUntilTheEnemyFallsThenTheNextOneFights()
         {
             var rogueManager = Play.Running();
             var player = rogueManager.player;
             var blind = new HookInfo { hook = p => { p.hitRate = 0; return p; } };
             player.AddHook(blind);
-            Play.RunUntil(() => !rogueManager.moving, 10f);
-            var enemy = (Enemy)Play.Get(player, "battleChara");
+            Host.Frame();
+            var enemy = Play.Enemy(rogueManager, 8);
+            var next = Play.Enemy(rogueManager, 9);
+            Play.RunUntil(() => !rogueManager.moving, 1f);
+            Assert.Same(enemy, Play.Get(player, "battleChara"));
             Play.RunUntil(() => player.hp < player.maxHp, 5f);
             Assert.Contains("SE Punch", Play.Said());
             Assert.Equal(enemy.maxHp, enemy.hp);
@@ -97,7 +100,9 @@ namespace Tests
             Play.RunUntil(() => enemy.IsDead(), 3f);
             Assert.Equal(1, player.killCount);
             Assert.Equal(1, GameObject.Find("LvBar").GetComponent<EnergyBar>().valueCurrent);
+            Assert.Null(Play.Get(next, "battleChara"));
             Play.RunUntil(() => rogueManager.moving, 1f);
+            Play.RunUntil(() => Play.Get(player, "battleChara") == next, 1f);
             Host.Run(1f);
             Assert.True(enemy.transform.position.y < 14);
         }
