@@ -138,10 +138,12 @@ namespace Tests
             Assert.True(effect.isFading);
             Host.Run(0.6f);
             Assert.True(effect.isFaded && !effect.isFading);
+            Assert.Equal(1f, ((Color)Play.Get(effect, "nowColor")).a);
             effect.FadeReset(0.5f, () => done++);
             effect.StartCoroutine(effect.Flash(0.1f, 0.1f, 0.1f, () => done++));
             Host.Run(0.6f);
             Assert.False(effect.isFaded);
+            Assert.Equal(0f, ((Color)Play.Get(effect, "nowColor")).a);
             Assert.Equal(3, done);
         }
 

@@ -137,6 +137,15 @@ namespace Alvimex.Manager
                 yield return 0;
             }
 
+            // Set exactly, because the loop's last step can stop short of the end colour.
+            if (!isAlphaOnly)
+            {
+                nowColor = toColor;
+            }
+            nowColor.a = toColor.a;
+            screenTexture.SetPixel(0, 0, nowColor);
+            screenTexture.Apply();
+
             isFading = false;
             callback();
         }
