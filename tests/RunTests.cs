@@ -102,7 +102,7 @@ namespace Tests
             Assert.Equal(1, GameObject.Find("LvBar").GetComponent<EnergyBar>().valueCurrent);
             Assert.Null(Play.Get(next, "battleChara"));
             Play.RunUntil(() => rogueManager.moving, 1f);
-            Play.RunUntil(() => Play.Get(player, "battleChara") == next, 1f);
+            Play.RunUntil(() => (Enemy)Play.Get(player, "battleChara") == next, 1f);
             Host.Run(1f);
             Assert.True(enemy.transform.position.y < 14);
         }
