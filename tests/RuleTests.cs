@@ -59,6 +59,18 @@ namespace Tests
             sound.PlayMemorizedBGM();
             sound.PlaySE("Button");
             Assert.Equal("BGM Stage1\nBGM Stage2\nBGM Stage1\nSE Button\n", Play.Said().Replace("\r", ""));
+            // Stopped while one track still fades out: the other one fades out too.
+            Host.Run(0.5f);
+            sound.StopBGM();
+            Host.Run(1.1f);
+            Assert.False(sources[0].isPlaying || sources[1].isPlaying);
+            // Switched while the first track from silence still fades in: the next one fades in too.
+            sound.PlayBGM("Title");
+            Host.Run(0.5f);
+            sound.PlayBGM("Stage2");
+            Host.Run(1.1f);
+            Assert.Equal("BGM Title\nBGM Stage2\n", Play.Said().Replace("\r", ""));
+            Assert.Equal(1f, sources[1].volume);
         }
 
         [Fact]

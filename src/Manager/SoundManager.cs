@@ -14,8 +14,8 @@ namespace Alvimex.Manager
         AudioSource[] bgmSources = new AudioSource[2];
         private int nowBGMIndex;
         private AudioSource tmpBgm;
-        private bool isFadeOuting;
-        private bool isFadeIning;
+        private HashSet<AudioSource> fadingOutSources = new HashSet<AudioSource>();
+        private HashSet<AudioSource> fadingInSources = new HashSet<AudioSource>();
         private Dictionary<string, AudioClip> audioClips = new Dictionary<string, AudioClip>();
 
         readonly float INTERVAL = 1f;
@@ -88,10 +88,9 @@ namespace Alvimex.Manager
 
         private IEnumerator FadeInBGM(AudioSource source)
         {
-            // Only one fade-in runs at a time; a request made during another is dropped and its
-            // source never plays.
-            if (isFadeIning) yield break;
-            isFadeIning = true;
+            // Only one fade-in runs at a time on each source; the other source's fade-in goes on.
+            if (fadingInSources.Contains(source)) yield break;
+            fadingInSources.Add(source);
 
             float time = 0f;
             source.volume = 0;
@@ -106,15 +105,14 @@ namespace Alvimex.Manager
 
             // Set exactly, because the loop's last step can stop short of 1.
             source.volume = 1f;
-            isFadeIning = false;
+            fadingInSources.Remove(source);
         }
 
         private IEnumerator FadeOutBGM(AudioSource source)
         {
-            // Only one fade-out runs at a time; a request made during another leaves that source
-            // playing.
-            if (isFadeOuting) yield break;
-            isFadeOuting = true;
+            // Only one fade-out runs at a time on each source; the other source's fade-out goes on.
+            if (fadingOutSources.Contains(source)) yield break;
+            fadingOutSources.Add(source);
 
             float time = 0f;
             source.volume = 1;
@@ -126,7 +124,7 @@ namespace Alvimex.Manager
             }
             source.Stop();
 
-            isFadeOuting = false;
+            fadingOutSources.Remove(source);
         }
 
         //Return -1 in case all sources are playing
