@@ -50,6 +50,11 @@ namespace Alvimex.Manager
                 yield return 0;
             }
 
+            // Set exactly, because the loop's last step can stop short of the end alpha.
+            nowColor.a = 1;
+            screenTexture.SetPixel(0, 0, nowColor);
+            screenTexture.Apply();
+
             yield return new WaitForSeconds(interval);
 
             time = 0;
@@ -61,6 +66,10 @@ namespace Alvimex.Manager
                 time += Time.deltaTime;
                 yield return 0;
             }
+
+            nowColor.a = 0;
+            screenTexture.SetPixel(0, 0, nowColor);
+            screenTexture.Apply();
 
             if (callback != null) callback();
         }
