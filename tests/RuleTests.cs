@@ -71,6 +71,13 @@ namespace Tests
             Host.Run(1.1f);
             Assert.Equal("BGM Title\nBGM Stage2\n", Play.Said().Replace("\r", ""));
             Assert.Equal(1f, sources[1].volume);
+            // Asked for again while it fades out after a stop: it plays on.
+            sound.StopBGM();
+            Host.Run(0.5f);
+            sound.PlayBGM("Stage2");
+            Host.Run(1.1f);
+            Assert.Equal("BGM Stage2\n", Play.Said().Replace("\r", ""));
+            Assert.True(sources[0].isPlaying);
         }
 
         [Fact]

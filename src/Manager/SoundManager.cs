@@ -141,7 +141,8 @@ namespace Alvimex.Manager
         {
             foreach (var source in bgmSources)
             {
-                if (source.isPlaying == true && source.clip.name == bgm) return true;
+                // A source that fades out is stopping, so its track is asked for anew.
+                if (source.isPlaying == true && !fadingOutSources.Contains(source) && source.clip.name == bgm) return true;
             }
             return false;
         }
