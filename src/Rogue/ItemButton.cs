@@ -34,7 +34,7 @@ namespace Alvimex.Rogue
       {
         uiText.text = item.Name;
       }
-      icon.sprite = SingletonMonoBehaviour<ItemManager>.Inst.GetIcon(item.Type);
+      icon.sprite = ItemManager.Inst.GetIcon(item.Type);
       this.useEvent = useEvent;
       this.discardEvent = discardEvent;
       this.brokenEvent = brokenEvent;

@@ -30,7 +30,7 @@ namespace Alvimex.Rogue
       // is left to other handling.
       if (player.transform.position.y > 14 && collision.gameObject.layer == LayerMask.NameToLayer(Consts.LAYER_ENEMY))
       {
-        SingletonMonoBehaviour<SoundManager>.Inst.PlaySE( "JumpHit" );
+        SoundManager.Inst.PlaySE( "JumpHit" );
 
         var enemy = collision.gameObject.GetComponent<Enemy>();
         enemy.Dead();

@@ -126,7 +126,7 @@ namespace Alvimex.Rogue
       for (int i = 0; i < createItemCount; i++)
       {
         var item = Instantiate(itemPrefab) as ItemObj;
-        item.SetItem(SingletonMonoBehaviour<ItemManager>.Inst.RandomGet());
+        item.SetItem(ItemManager.Inst.RandomGet());
         item.transform.SetParent(transform);
         item.position = Consts.ROWS;
         item.rogueManager = this;
@@ -138,7 +138,7 @@ namespace Alvimex.Rogue
       {
         var enemy = Instantiate(enemyPrefab) as Enemy;
         var id = stageListAsset.GetRandomId((int)meter);
-        enemy.Init(SingletonMonoBehaviour<EnemyManager>.Inst.GetById(id));
+        enemy.Init(EnemyManager.Inst.GetById(id));
         enemy.transform.SetParent(transform);
         enemy.position = Consts.ROWS;
         enemy.rogueManager = this;
@@ -199,7 +199,7 @@ namespace Alvimex.Rogue
     {
       // Stops Update so the coroutine is not started again on the next frame.
       isPaused = true;
-      SingletonMonoBehaviour<GameManager>.Inst.DisableInput();
+      GameManager.Inst.DisableInput();
 
       var enemies = GameObject.FindGameObjectsWithTag( "Enemy" );
       foreach (var enemy in enemies)
@@ -214,28 +214,28 @@ namespace Alvimex.Rogue
 
 
       // 演出
-      SingletonMonoBehaviour<SoundManager>.Inst.StopBGM();
+      SoundManager.Inst.StopBGM();
       yield return new WaitForSeconds(4.0f);
       player.GetComponentInChildren<FrameAnimation>().IsStop = true;
-      SingletonMonoBehaviour<SoundManager>.Inst.PlaySE("Clear");
+      SoundManager.Inst.PlaySE("Clear");
       yield return new WaitForSeconds(5.0f);
-      PersistentSingletonMonoBehaviour<TransitionManager>.Inst.LoadLevel("Title", .5f, 0);
+      TransitionManager.Inst.LoadLevel("Title", .5f, 0);
     }
 
     public void GameOver()
     {
       StopRun();
-      SingletonMonoBehaviour<SoundManager>.Inst.StopBGM();
+      SoundManager.Inst.StopBGM();
       // Choice 0 reloads the run scene, any other choice returns to the title.
       Dialog.Create( "Game Over", "　　　　　Continue?", new[] { "Yes", "No" }, (n) =>
       {
         if (n == 0)
         {
-          PersistentSingletonMonoBehaviour<TransitionManager>.Inst.LoadLevel("Rogue", 0.5f, 0);
+          TransitionManager.Inst.LoadLevel("Rogue", 0.5f, 0);
         }
         else
         {
-          PersistentSingletonMonoBehaviour<TransitionManager>.Inst.LoadLevel("Title", 0.5f, 0);
+          TransitionManager.Inst.LoadLevel("Title", 0.5f, 0);
         }
       });
     }

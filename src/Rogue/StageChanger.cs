@@ -38,14 +38,14 @@ namespace Alvimex.Rogue
         yield break;
       }
 
-      SingletonMonoBehaviour<SoundManager>.Inst.StopBGM();
+      SoundManager.Inst.StopBGM();
       wind.Play();
 
       yield return StartCoroutine(FadeStage(backgrounds[0].gameObject, true));
       backgrounds[1].gameObject.SetActive(true);
       backgrounds[0].gameObject.SetActive(false);
       wind.Stop();
-      SingletonMonoBehaviour<SoundManager>.Inst.PlayBGM(backgrounds[1].name);
+      SoundManager.Inst.PlayBGM(backgrounds[1].name);
       yield return StartCoroutine(FadeStage(backgrounds[1].gameObject, false));
 
       var old = backgrounds.PopFirst();
