@@ -54,7 +54,7 @@ namespace Alvimex.Rogue
         // Use this for initialization
         protected void Awake()
         {
-            spriteRenderer = base.GetComponentInChildren<SpriteRenderer>();
+            spriteRenderer = GetComponentInChildren<SpriteRenderer>();
         }
 
         #region Getter

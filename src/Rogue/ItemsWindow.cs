@@ -55,13 +55,13 @@ namespace Alvimex.Rogue{
                 // A new hook is built for each equip. It captures this item, so it keeps reading
                 // this weapon's params.
                 weaponHook = default(HookInfo);
-                weaponHook.hook = new Hook(param => {
+                weaponHook.hook = param => {
                     param.atk += item.Param1;
                     param.atkSpeed += item.Param2;
                     // Hit rate is replaced rather than added, so Param3 becomes the final value.
                     param.hitRate = item.Param3;
                     return param;
-                });
+                };
                 player.AddHook(weaponHook);
             }else if(itemButton.item.Type == Consts.SHIELD_TYPE){
                 if(equipShieldButton != null){
@@ -76,10 +76,10 @@ namespace Alvimex.Rogue{
                 equipShieldButton.Equip();
                 var item = itemButton.item;
                 shieldHook = default(HookInfo);
-                shieldHook.hook = new Hook(param => {
+                shieldHook.hook = param => {
                     param.def += item.Param1;
                     return param;
-                });
+                };
                 player.AddHook(shieldHook);
             }else if(itemButton.item.Type == Consts.ARROW_TYPE){
                 // Arrows stay in the inventory and are worn down through Waste instead of being

@@ -278,7 +278,7 @@ namespace Alvimex.Rogue
         public bool IsCrisis()
         {
             // Inclusive: with maxHp 50, hp 10 counts as crisis.
-            return maxHp * 0.2 >= hp ? true : false;
+            return maxHp * 0.2 >= hp;
         }
 
         /// <summary>
@@ -294,10 +294,10 @@ namespace Alvimex.Rogue
                 // parallel.
                 regeneInvokeTimer = Instantiate(invokeTimerPrefab);
             }
-            regeneInvokeTimer.Set(new Alvimex.Common.Callback(() =>
+            regeneInvokeTimer.Set(() =>
             {
                 recovery.isRegene = false;
-            }), time);
+            }, time);
         }
 
         /// <summary>
@@ -330,13 +330,13 @@ namespace Alvimex.Rogue
             useCount[item.Id]++;
             // Each use gets its own timer, so boosts stack and end on their own.
             var it = Instantiate(invokeTimerPrefab);
-            it.Set(new Common.Callback(() =>
+            it.Set(() =>
             {
                 // 効果終了。
                 RemoveHook(hook);
                 useCount[item.Id]--;
                 Destroy(it.gameObject);
-            }),item.Param1);
+            },item.Param1);
 
         }
     }

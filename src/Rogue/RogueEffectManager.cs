@@ -47,7 +47,7 @@ namespace Alvimex.Rogue
         {
             // Throws KeyNotFoundException when no effect under Resources/RogueEffects has this
             // name.
-            var effect = Instantiate(effects[name], pos, Quaternion.identity) as RogueEffect;
+            var effect = Instantiate(effects[name], pos, Quaternion.identity);
             // 委譲（押し付ける）
             effect.rogueManager = this.rogueManager;
             return effect;
@@ -62,7 +62,7 @@ namespace Alvimex.Rogue
         public void DisplayDamageText(string text, Color color, Vector2 pos)
         {
             // Raised half a unit so the number appears above the given point.
-            var damageText = Instantiate(damageTextPrefab, new Vector2(pos.x, pos.y + 0.5f), Quaternion.identity) as DamageText;
+            var damageText = Instantiate(damageTextPrefab, new Vector2(pos.x, pos.y + 0.5f), Quaternion.identity);
             damageText.Display(text, color);
         }
 

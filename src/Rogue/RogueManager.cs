@@ -45,7 +45,7 @@ namespace Alvimex.Rogue
     private void Awake()
     {
       var orgAsset = Resources.Load( "Assets/" + Consts.ASSET_STAGE, typeof(StageListAsset) ) as StageListAsset;
-      stageListAsset = Instantiate( orgAsset ) as StageListAsset;
+      stageListAsset = Instantiate( orgAsset );
       isPaused = true;
     }
 
@@ -55,7 +55,7 @@ namespace Alvimex.Rogue
     {
       moveSpeed = Consts.MOVE_SPEED;
       stageChanger.Init(this);
-      player = Instantiate(playerPrefab) as Player;
+      player = Instantiate(playerPrefab);
       player.transform.SetParent(transform);
       player.position = Consts.PLAYER_POS;
       player.rogueManager = this;
@@ -125,7 +125,7 @@ namespace Alvimex.Rogue
       var createItemCount = MIN_EXIST_ITEM + Random.Range(0, RANDOM_EXIST_ITEM + 1);
       for (int i = 0; i < createItemCount; i++)
       {
-        var item = Instantiate(itemPrefab) as ItemObj;
+        var item = Instantiate(itemPrefab);
         item.SetItem(ItemManager.Inst.RandomGet());
         item.transform.SetParent(transform);
         item.position = Consts.ROWS;
@@ -136,7 +136,7 @@ namespace Alvimex.Rogue
       var createEnemyCount = MIN_EXIST_ENEMY + Random.Range(0, RANDOM_EXIST_ENEMY + 1);
       for (int i = 0; i < createEnemyCount; i++)
       {
-        var enemy = Instantiate(enemyPrefab) as Enemy;
+        var enemy = Instantiate(enemyPrefab);
         var id = stageListAsset.GetRandomId((int)meter);
         enemy.Init(EnemyManager.Inst.GetById(id));
         enemy.transform.SetParent(transform);
@@ -246,7 +246,7 @@ namespace Alvimex.Rogue
     /// </summary>
     public void DiscardItemAction(ItemData item)
     {
-      var    createObj = Instantiate(itemPrefab) as ItemObj;
+      var createObj = Instantiate(itemPrefab);
       createObj.transform.FindChild("GetIcon").gameObject.SetActive(false);
       createObj.SetItem(item);
       createObj.transform.SetParent(transform);
