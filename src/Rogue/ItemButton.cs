@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace Alvimex.Rogue
 {
-  public class ItemButton : MonoBehaviour, IPointerClickHandler, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+  public class ItemButton : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
   {
     [SerializeField] private Text uiText;
     [SerializeField] private Image icon;

@@ -7,7 +7,7 @@ namespace Alvimex.UI
     /// <summary>
     /// Exposes pointer enter and exit as UnityEvents for code to subscribe to.
     /// </summary>
-    public class ButtonEvents : MonoBehaviour, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+    public class ButtonEvents : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         public UnityEvent onPointerEnterEvent { get; set; }
         public UnityEvent onPointerExitEvent { get; set; }

@@ -5,7 +5,7 @@ using Alvimex.Common;
 
 namespace Alvimex.UI
 {
-    public class ButtonHighlight : MonoBehaviour, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+    public class ButtonHighlight : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 	{		
 		Button button;
 		void Start()

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace Alvimex.UI
 {
-	public class CursorPointer : MonoBehaviour, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+	public class CursorPointer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 	{	
         Texture2D cursor;
         void Awake()
