@@ -30,11 +30,11 @@ public class LvUp : MonoBehaviour{
         }
         yield return new WaitForSeconds(0.1f);
         float time = 0;
-        const float INTEVERVAL = 1;
+        const float INTERVAL = 1;
         // Alpha falls linearly from 1 to 0 over one second.
-        while( time < INTEVERVAL){
+        while( time < INTERVAL){
             time += Time.deltaTime;
-            color.a = Mathf.Lerp(1, 0, time / INTEVERVAL);
+            color.a = Mathf.Lerp(1, 0, time / INTERVAL);
             text.color = color;
             yield return null;
         }

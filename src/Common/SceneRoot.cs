@@ -69,7 +69,7 @@ namespace Alvimex.Common
         {
         }
 
-        public virtual void OnFadeComplate()
+        public virtual void OnFadeComplete()
         {
         }
     }

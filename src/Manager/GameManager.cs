@@ -6,7 +6,7 @@ namespace Alvimex.Manager
     public class GameManager : SingletonMonoBehaviour<GameManager>
     {
         private EventSystem eventSystem;
-        public bool isSeved { get; set; }
+        public bool isSaved { get; set; }
 
         //Awakeはシーンを移動やシーンをリセットしても生き残る..
         void Awake()

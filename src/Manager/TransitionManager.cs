@@ -67,7 +67,7 @@ namespace Alvimex.Manager
 
             // The new scene's root is found by tag; a scene without one is skipped.
             var sceneRoot = GameObject.FindGameObjectWithTag("SceneRoot");
-            if (sceneRoot != null) sceneRoot.GetComponent<SceneRoot>().OnFadeComplate();
+            if (sceneRoot != null) sceneRoot.GetComponent<SceneRoot>().OnFadeComplete();
 
             isFading = false;
         }

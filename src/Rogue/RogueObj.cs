@@ -10,7 +10,7 @@ namespace Alvimex.Rogue
         /// <summary>
         /// 最大ダメージ数
         /// </summary>
-        protected int maxDmage;
+        protected int maxDamage;
 
         private void Awake()
         {
