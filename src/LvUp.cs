@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class LvUp : MonoBehaviour{
     [SerializeField] private Text text;
     private Color color;
-    private string strs = "LEVEL UP!!";
+    private string message = "LEVEL UP!!";
 
     // Start is called before the first frame update
     void Start(){
@@ -24,8 +24,8 @@ public class LvUp : MonoBehaviour{
         color.a = 1;
         text.color = color;
         // 10 characters at 0.02 s each take about 0.2 s before the 0.1 s pause.
-        for(int i = 0; i < strs.Length; i++){
-            text.text += strs[i];
+        for(int i = 0; i < message.Length; i++){
+            text.text += message[i];
             yield return new WaitForSeconds(0.02f);
         }
         yield return new WaitForSeconds(0.1f);

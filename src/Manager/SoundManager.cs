@@ -13,7 +13,7 @@ namespace Alvimex.Manager
         private AudioSource seSource;
         AudioSource[] bgmSources = new AudioSource[2];
         private int nowBGMIndex;
-        private AudioSource tmpBgm;
+        private AudioSource memorizedBgm;
         private HashSet<AudioSource> fadingOutSources = new HashSet<AudioSource>();
         private HashSet<AudioSource> fadingInSources = new HashSet<AudioSource>();
         private Dictionary<string, AudioClip> audioClips = new Dictionary<string, AudioClip>();
@@ -70,12 +70,12 @@ namespace Alvimex.Manager
         {
             // Requires MemorizeBGM first. The source is stored, not the name, so this uses that
             // source's clip at call time.
-            PlayBGM(tmpBgm.clip.name);
+            PlayBGM(memorizedBgm.clip.name);
         }
 
         public void MemorizeBGM()
         {
-            tmpBgm = bgmSources[nowBGMIndex];
+            memorizedBgm = bgmSources[nowBGMIndex];
         }
 
         public void StopBGM()

@@ -26,11 +26,11 @@ namespace Alvimex.Rogue
                 // Sprites load in sheet order; each enemy sheet needs at least six slices, and
                 // slices 3 to 5 are the walking frames. Fewer than six throws IndexOutOfRange
                 // here.
-                Sprite[] tmp = Resources.LoadAll<Sprite>("Sprites/Enemies/" + enemy.Id);
+                Sprite[] sheet = Resources.LoadAll<Sprite>("Sprites/Enemies/" + enemy.Id);
                 sprites[enemy.Id] = new Sprite[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    sprites[enemy.Id][i] = tmp[3 + i];
+                    sprites[enemy.Id][i] = sheet[3 + i];
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace Alvimex.Rogue
     private ItemButtonEvent useEvent;
     private ItemButtonEvent discardEvent;
     private ItemButtonEvent brokenEvent;
-    private int waste;
+    private int durability;
 
     public ItemData item { get; private set; }
 
@@ -27,7 +27,7 @@ namespace Alvimex.Rogue
       // other items show the name only.
       if (item.Type == Consts.WEAPON_TYPE || item.Type == Consts.SHIELD_TYPE || item.Type == Consts.ARROW_TYPE)
       {
-        waste = item.Param4;
+        durability = item.Param4;
         SetEquipText();
       }
       else
@@ -56,16 +56,16 @@ namespace Alvimex.Rogue
     /// </summary>
     public void Waste()
     {
-      waste--;
+      durability--;
       SetEquipText();
-      if (waste == 0)
+      if (durability == 0)
       {
         brokenEvent.Invoke( this );
       }
     }
     private void SetEquipText()
     {
-      uiText.text = $"{item.Name}   <size=20>{waste}</size>";
+      uiText.text = $"{item.Name}   <size=20>{durability}</size>";
     }
 
     public void Select()

@@ -329,13 +329,13 @@ namespace Alvimex.Rogue
             AddHook(hook);
             useCount[item.Id]++;
             // Each use gets its own timer, so boosts stack and end on their own.
-            var it = Instantiate(invokeTimerPrefab);
-            it.Set(() =>
+            var timer = Instantiate(invokeTimerPrefab);
+            timer.Set(() =>
             {
                 // 効果終了。
                 RemoveHook(hook);
                 useCount[item.Id]--;
-                Destroy(it.gameObject);
+                Destroy(timer.gameObject);
             },item.Param1);
 
         }

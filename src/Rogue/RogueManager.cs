@@ -163,13 +163,13 @@ namespace Alvimex.Rogue
         // For example meter 230.7 gives a result between 230 and 329.
         var result = (int)meter + Random.Range(0, 100);
         var isOk = true;
-        foreach (var time in timings)
+        foreach (var timing in timings)
         {
-          if (time.type != type)
+          if (timing.type != type)
           {
             continue;
           }
-          if (time.meter - 5 < result && result < time.meter + 5)
+          if (timing.meter - 5 < result && result < timing.meter + 5)
           {
             isOk = false;
             break;
