@@ -28,8 +28,8 @@ namespace Alvimex.Rogue
         private void Awake()
         {
             base.Awake();
-            // Enemies move in their own Update; RogueObj.Update also scrolls them while the run is
-            // moving, but the run stops during battle.
+            // Enemies move in their own Update, which takes the place of RogueObj.Update, so this
+            // flag has no effect on them.
             isAutoMove = true;
             frameAnimation = GetComponentInChildren<FrameAnimation>();
         }

@@ -12,8 +12,7 @@ namespace Alvimex.ScriptableObjects{
         /// </summary>
         public string GetRandomId(int pos){
             var list = stageData.Where(data => data.Start <= pos && pos <= data.End).ToList();
-            var ret = list.PickRandom();
-            return ret.Id;
+            return list.PickRandom().Id;
         }
     }
 
