@@ -20,7 +20,7 @@ namespace Alvimex.UI
         Text title;
         Text message;
 
-        Dialog.OnClick callback;
+        OnClick callback;
 
         void Awake()
         {
@@ -47,7 +47,7 @@ namespace Alvimex.UI
             Destroy(gameObject, FADE_TIME);
         }
 
-        public void Display(string title, string message, string[] items, Dialog.OnClick callback)
+        public void Display(string title, string message, string[] items, OnClick callback)
         {
             this.title.text = title;
             this.message.text = message;
@@ -74,12 +74,12 @@ namespace Alvimex.UI
         /// </summary>
         public delegate void OnClick(int index);
 
-        public static void CreateOk(string title, string message, Dialog.OnClick callback)
+        public static void CreateOk(string title, string message, OnClick callback)
         {
             Create(title, message, new string[] { "OK" }, callback);
         }
 
-        public static void Create(string title, string message, string[] items, Dialog.OnClick callback)
+        public static void Create(string title, string message, string[] items, OnClick callback)
         {
             // Loads and instantiates the prefab on each call.
             var dialog = Instantiate(Resources.Load("Prefabs/Dialog", typeof(Dialog))) as Dialog;

@@ -28,7 +28,7 @@ namespace Alvimex.UI
 		{
 			// Loads the Ticker prefab from Resources and shows the message; the ticker destroys
 			// itself after fading.
-			var ticker = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Ticker", typeof(Ticker))) as Ticker;
+			var ticker = Instantiate(Resources.Load("Prefabs/Ticker", typeof(Ticker))) as Ticker;
 
 			ticker.Display(message);
 		}
